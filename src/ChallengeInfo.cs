@@ -1,0 +1,60 @@
+using UnityEngine;
+
+/// <summary>
+/// One challenge: its number, goal type, target amount and road.
+/// </summary>
+public class ChallengeInfo
+{
+
+    public ChallengeInfo(int challengeNumber, int levelType, int challengeAmount, int roadNumber)
+    {
+        ChallengeNumber = challengeNumber;
+        ChLevelType = levelType;
+        ChallengeAmount = challengeAmount;
+        RoadNumber = roadNumber;
+    }
+
+    public int ChallengeNumber { get; set; }
+    public int ChallengeAmount { get; set; }
+    public int ChLevelType { get; set; } // 챌린지 타입. 1 공 제거, 2 점수, 3 폭탄, 4 시간, 5 발사, 6 콤보
+
+    public int RoadNumber { get; set; }
+
+    /// <summary>
+    /// ChallengeAmount fills the localized format string. Types outside 1 to 6 return fixed text
+    /// that is not localized.
+    /// </summary>
+    public string ChallengeText
+    {
+        get
+        {
+            if (ChLevelType == 1)
+            {
+                return string.Format(Localization.GetString(Constants.TotalDestroyedBall), ChallengeAmount);
+            }
+            else if (ChLevelType == 2)
+            {
+                return string.Format(Localization.GetString(Constants.TotalScore), ChallengeAmount);
+            }
+            else if (ChLevelType == 3)
+            {
+                return string.Format(Localization.GetString(Constants.TotalExplodeBomb), ChallengeAmount);
+            }
+            else if (ChLevelType == 4)
+            {
+                return string.Format(Localization.GetString(Constants.TotalTime), ChallengeAmount);
+            }
+            else if (ChLevelType == 5)
+            {
+                return string.Format(Localization.GetString(Constants.TotalShoot), ChallengeAmount);
+            }
+            else if (ChLevelType == 6)
+            {
+                return string.Format(Localization.GetString(Constants.TotalCombo), ChallengeAmount);
+            }
+
+
+            return "Unknown Challenge ";
+        }
+    }
+}
