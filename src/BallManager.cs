@@ -656,7 +656,7 @@ public class BallManager : MonoBehaviour
     private void SetMoveSpeed()
     {
         // Time challenges keep their speed fixed.
-        if (levelProgress.challengeInfo.ChLevelType != ChallengeType.Time)
+        if (levelProgress.challengeInfo.ChLevelType != LevelType.DestroyTime)
         {
             // Integer maths keeps this between 3 and 6 for non-negative scores, since Score / (100
             // + Score / 4) stays below 4. Score 200 gives 3 + 200 / 150 = 4; score 1000 gives 3 +
