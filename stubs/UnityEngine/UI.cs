@@ -14,7 +14,11 @@ namespace UnityEngine.Events
         public void AddListener(UnityAction call) => listeners.Add(call);
         public void Invoke()
         {
-            foreach (var call in listeners.ToArray()) call();
+            foreach (var call in listeners.ToArray())
+            {
+                try { call(); }
+                catch (System.Exception e) { Engine.LogException(e); }
+            }
         }
     }
 }
