@@ -98,7 +98,8 @@ public class GameManager : MonoBehaviour
         ScoreMngr.SetBestScore();
 
         // tmpScore resets to 0 with each scene reload; the first game over with a nonzero score
-        // adds it to the stored total and remembers it.
+        // adds it to the stored total and remembers it. The next one (after a revive) replaces
+        // that contribution with the round's final score.
         if (tmpScore == 0)
         {
             ballManager.dataCounter.TotalScore(PlayerPrefs.GetInt(Constants.TotalScore, 0) + ScoreMngr.Score);
@@ -106,7 +107,7 @@ public class GameManager : MonoBehaviour
         }
         else
         {
-            ballManager.dataCounter.TotalScore(PlayerPrefs.GetInt(Constants.TotalScore, 0) - tmpScore);
+            ballManager.dataCounter.TotalScore(PlayerPrefs.GetInt(Constants.TotalScore, 0) - tmpScore + ScoreMngr.Score);
         }
 
         // Revive is offered at most once per scene load, and only when a rewarded video can be

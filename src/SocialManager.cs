@@ -42,6 +42,7 @@ public class SocialManager : MonoBehaviour
 
     public void ShowLeaderboard()
     {
+        AuthenticateGameServices(success => Social.ShowLeaderboardUI());
     }
 
     public void Share()
