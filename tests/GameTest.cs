@@ -65,11 +65,11 @@ public abstract class GameTest : IDisposable
         EngineHost.Run(0.3f);
     }
 
-    /// <summary>The lowest ball on the screen with four touching balls on either side.</summary>
-    protected static int Target()
+    /// <summary>The lowest ball on the screen with four touching balls on either side, and more than eight from avoid.</summary>
+    protected static int Target(int avoid = -100)
     {
         var balls = Balls.balls;
-        return Enumerable.Range(4, balls.Count - 8)
+        return Enumerable.Range(5, balls.Count - 9).Where(i => Math.Abs(i - avoid) > 8)
             .Where(i => Enumerable.Range(i - 4, 8).All(j => balls[j + 1].trackIndex - balls[j].trackIndex == BallManager.BallDistance))
             .OrderBy(i => Camera.main.WorldToScreenPoint(balls[i].transform.position).y).First();
     }
@@ -80,6 +80,10 @@ public abstract class GameTest : IDisposable
         for (int i = 0; i < ids.Length; i++) Balls.balls[first + i].id = ids[i];
     }
 
+    /// <summary>Waits until the cannon's ball has risen into place.</summary>
+    protected static void Ready() =>
+        Assert.True(RunUntil(() => Cannon.bullet && Vector3.Distance(Cannon.bullet.transform.position, Cannon.transform.position) < 0.01f, 2));
+
     /// <summary>
     /// Aims at the ball and fires the loaded shot (of the given colour id) as a player does, then
     /// puts the shot beside the ball, on its front or back side, so that the hit is certain; waits
@@ -87,7 +91,7 @@ public abstract class GameTest : IDisposable
     /// </summary>
     protected static void FireInto(BallController target, bool front, int id, Func<bool> until = null)
     {
-        Assert.True(RunUntil(() => Cannon.bullet && Vector3.Distance(Cannon.bullet.transform.position, Cannon.transform.position) < 0.01f, 2));
+        Ready();
         Cannon.bullet.GetComponent<BallController>().id = id;
         Vector3 screen = Camera.main.WorldToScreenPoint(target.transform.position);
         EngineHost.Press(screen.x, screen.y);
