@@ -133,31 +133,29 @@ public static class Game
         return go;
     }
 
-    static GameObject ChainBall(string name, int id, Color colour)
+    /// <summary>A ball tagged Ball, with its colour and a trigger sphere as wide as a track step of 125 points.</summary>
+    static GameObject Ball(string name, int id, Color colour, params Type[] types)
     {
-        var go = Make(name, prefabs);
+        var go = Make(name, prefabs, true, types);
         go.tag = "Ball";
         var ball = go.AddComponent<BallController>();
-        ball.id = id;
-        ball.color = colour;
+        (ball.id, ball.color) = (id, colour);
         var collider = go.AddComponent<SphereCollider>();
-        collider.isTrigger = true;
-        collider.radius = 0.25f;
+        (collider.isTrigger, collider.radius) = (true, 0.25f);
+        return go;
+    }
+
+    static GameObject ChainBall(string name, int id, Color colour)
+    {
+        var go = Ball(name, id, colour);
         Picture("Ball", go.transform);
         return go;
     }
 
     static GameObject Shot(string name, int id, Color colour)
     {
-        var go = Make(name, prefabs, true, typeof(BulletController), typeof(Rigidbody), typeof(TrailRenderer));
-        go.tag = "Ball";
-        var ball = go.AddComponent<BallController>();
-        ball.id = id;
-        ball.color = colour;
-        var collider = go.AddComponent<SphereCollider>();
-        collider.isTrigger = true;
-        collider.radius = 0.25f;
-        collider.material = new PhysicMaterial();
+        var go = Ball(name, id, colour, typeof(BulletController), typeof(Rigidbody), typeof(TrailRenderer));
+        go.GetComponent<SphereCollider>().material = new PhysicMaterial();
         return go;
     }
 

@@ -73,11 +73,19 @@ public static class VoodooSauce
         onClosed?.Invoke();
     }
 
-    public static void RequestGdprApplicability(Action<bool> callback) => callback?.Invoke(true);
+    public static void RequestGdprApplicability(Action<bool> callback)
+    {
+        Say("GDPR applies");
+        callback?.Invoke(true);
+    }
 
     public static void OnGameStarted() => Say("game started");
     public static void OnGameFinished(float score) => Say("game finished with " + score);
 
     /// <summary>The player is in no test cohort.</summary>
-    public static string GetPlayerCohort() => null;
+    public static string GetPlayerCohort()
+    {
+        Say("no player cohort");
+        return null;
+    }
 }
