@@ -132,7 +132,7 @@ namespace UnityEngine
         {
             if (!owner.gameObject.activeInHierarchy)
             {
-                Console.WriteLine($"Coroutine couldn't be started because the the game object '{owner.name}' is inactive!");
+                Console.WriteLine($"Coroutine couldn't be started because the game object '{owner.name}' is inactive!");
                 return null;
             }
             var co = new Coroutine { owner = owner };
