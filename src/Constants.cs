@@ -28,14 +28,14 @@ public class Constants : MonoBehaviour {
 		// Whole days since 1 Jan 0001, using the local date. Today is midnight, so this has no
 		// fraction.
 		double today = (DateTime.Today - new DateTime()).TotalDays;
-		// A last play exactly yesterday extends the run and may raise the maximum. Otherwise the
-		// current run resets to 0.
+		// A last play exactly yesterday extends the run and may raise the maximum, and one today
+		// keeps it. Otherwise the current run resets to 0.
 		if(PlayerPrefs.GetInt(LastPlayDay, 0) == today - 1) {
 			PlayerPrefs.SetInt(CurrentSeveralPlayDays, PlayerPrefs.GetInt(CurrentSeveralPlayDays, 0) + 1);
 			if(PlayerPrefs.GetInt(CurrentSeveralPlayDays, 0) > PlayerPrefs.GetInt(MaxSeveralPlayDays, 0)) {
 				PlayerPrefs.SetInt(MaxSeveralPlayDays, PlayerPrefs.GetInt(CurrentSeveralPlayDays, 0));
 			}
-		} else {
+		} else if(PlayerPrefs.GetInt(LastPlayDay, 0) != today) {
 			PlayerPrefs.SetInt(CurrentSeveralPlayDays, 0);
 		}
 		// Runs on every Start.

@@ -182,7 +182,7 @@ public class LevelProgress : MonoBehaviour {
         // never restrict spawning.
         if (challengeInfo.ChLevelType == LevelType.LimitedBall)
         {
-            if (challengeInfo.ChallengeAmount >= ballSpawnCount)
+            if (challengeInfo.ChallengeAmount > ballSpawnCount)
             {
                 ballSpawnCount += 1;
                 RefreshProgress();

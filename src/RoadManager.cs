@@ -73,7 +73,7 @@ public class RoadManager : MonoBehaviour
 
     /// <summary>
     /// The prefab keeps its own x, y and rotation; only z is shifted by positionZ. The track points
-    /// themselves come from SetRoad.
+    /// come from SetRoad, shifted by the same positionZ.
     /// </summary>
     void SpawnRoad(int roadIndex, float positionZ)
     {
@@ -81,7 +81,7 @@ public class RoadManager : MonoBehaviour
         // SetParent appends the new road after existing children, which is what lets DestroyRoad's
         // GetChild(0) reach the older road.
         road.transform.SetParent(transform);
-        SetRoad((levelProgress.currentLevelNumber - 1) * 10f);
+        SetRoad(positionZ);
     }
 
     /// <summary>

@@ -127,6 +127,7 @@ public class SkinInfo : MonoBehaviour {
         // Here the achievement goes in the uppercased title, and the separate info line is hidden.
         infoTitleText.text = string.Format(acvInstruction.AText, acvInstruction.ANumber).ToUpper();
         infoText.gameObject.SetActive(false);
+        this.onCompleteCallback = null;
 
         if (acvInstruction.HasProgress) {
             progress.SetActive(true);

@@ -57,8 +57,7 @@ public class SkinManager : MonoBehaviour
 		frame = Instantiate<GameObject> (frames [SkinShop.CurrentSkinFrameIndex()]);
 		frame.transform.SetParent (Camera.main.transform);
 		frame.transform.localPosition = new Vector3(0, 0, 10);
-		// All-zero quaternion components, not identity.
-		frame.transform.localRotation = new Quaternion (0, 0, 0 , 0);
+		frame.transform.localRotation = Quaternion.identity;
 	}
 	public void LevelUp ()
 	{

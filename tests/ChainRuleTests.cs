@@ -21,6 +21,7 @@ public class ChainRuleTests : GameTest
         Camera.main.transform.position += new Vector3(0, 0, 10);
         Assert.Equal(road.bulletPositions[road.roadIndex].z + 20.9f, road.GetBulletPosition().z, 3);
         var level = Get<LevelProgress>("LevelProgress");
+        var start = road.tracks[0];
         foreach (var (number, low, high) in new[] { (1, 0, 3), (5, 4, 7), (9, 8, 13) })
         {
             level.currentLevelNumber = number;
@@ -32,6 +33,8 @@ public class ChainRuleTests : GameTest
                 Assert.InRange(road.roadIndex, low, high);
             }
         }
+        road.PlayPickedRoad(13);
+        Assert.Equal(start, road.tracks[0]);
     }
 
     [Fact]

@@ -50,7 +50,7 @@ public class GameRuleTests : GameTest
         GameManager.Instance.Play();
         Assert.True(RunUntil(() => Balls.isMoveAble, 20));
         EngineHost.Run(3);
-        Assert.Equal(11, Balls.balls.Count);
+        Assert.Equal(10, Balls.balls.Count);
         Assert.False(level.IsLevelProgressFull());
         Assert.Equal(390, level.progressBarIndicator.anchoredPosition.x, 3);
     }
@@ -99,11 +99,11 @@ public class GameRuleTests : GameTest
     }
 
     [Fact]
-    public void APlayOnTheNextDayExtendsTheStreakAndAnyOtherGapResetsIt()
+    public void APlayOnTheNextDayExtendsTheStreakASecondOnTheSameDayKeepsItAndAGapResetsIt()
     {
         int today = (int)(DateTime.Today - new DateTime()).TotalDays;
         PlayerPrefs.SetInt(Constants.MaxSeveralPlayDays, 2);
-        foreach (var (last, before, after) in new[] { (today - 1, 2, 3), (today, 3, 0), (today - 1, 0, 1), (today - 2, 1, 0) })
+        foreach (var (last, before, after) in new[] { (today - 1, 2, 3), (today, 3, 3), (today - 1, 0, 1), (today - 2, 1, 0) })
         {
             PlayerPrefs.SetInt("LastPlayDay", last);
             PlayerPrefs.SetInt("CurrentSeveralPlayDays", before);
@@ -243,6 +243,12 @@ public class GameRuleTests : GameTest
         Click("SkinInfoOkButton");
         Click("Skin3");
         Assert.True(!Mark("New", "Skin3") && Mark("Check", "Skin3") && !Mark("Check", "Skin0"));
+        int followUps = 0;
+        Get<SkinInfo>("SkinInfoPopup").ShowUnlockedInfo(null, SkinShop.SkinTypes.Ball, 3, () => followUps++);
+        Click("SkinInfoOkButton");
+        Click("Skin4");
+        Click("SkinInfoOkButton");
+        Assert.Equal(1, followUps);
     }
 
     [Fact]
