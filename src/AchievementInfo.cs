@@ -1,34 +1,34 @@
 using UnityEngine;
 
-public class AInfo
+public class AchievementInfo
 {
     /// <summary>
-    /// AKey doubles as the PlayerPrefs key for stored progress and as the localization key for the
-    /// text.
+    /// AchievementKey doubles as the PlayerPrefs key for stored progress and as the localization
+    /// key for the text.
     /// </summary>
-    public AInfo(int aNumber, string aKey, bool hasProgress = true)
+    public AchievementInfo(int achievementNumber, string achievementKey, bool hasProgress = true)
     {
-        ANumber = aNumber;
-        AKey = aKey;
+        AchievementNumber = achievementNumber;
+        AchievementKey = achievementKey;
         HasProgress = hasProgress;
     }
 
-    public string AText { get { return Localization.GetString(AKey); } }
-    public int ANumber { get; set; }
-    public string AKey { get; set; }
+    public string AchievementText { get { return Localization.GetString(AchievementKey); } }
+    public int AchievementNumber { get; set; }
+    public string AchievementKey { get; set; }
     public bool HasProgress { get; set; }
 
-    public int GetCurrentANumber()
+    public int GetCurrentAchievementNumber()
     {
-        return PlayerPrefs.GetInt(AKey, 0);
+        return PlayerPrefs.GetInt(AchievementKey, 0);
     }
 
     /// <summary>
-    /// A stored value of 0 counts as done when ANumber is 0 or less; overshooting still counts as
-    /// completed.
+    /// A stored value of 0 counts as done when AchievementNumber is 0 or less; overshooting still
+    /// counts as completed.
     /// </summary>
-    public bool IsACompleted()
+    public bool IsAchievementCompleted()
     {
-        return GetCurrentANumber() >= ANumber;
+        return GetCurrentAchievementNumber() >= AchievementNumber;
     }
 }

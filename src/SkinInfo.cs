@@ -22,63 +22,63 @@ public class SkinInfo : MonoBehaviour {
     /// type. Any other type or index makes the lookups below throw KeyNotFoundException, so
     /// SkinButton indexes must match these keys.
     /// </summary>
-    private static Dictionary<SkinShop.SkinTypes, Dictionary<int, AInfo>> ADict;
+    private static Dictionary<SkinShop.SkinTypes, Dictionary<int, AchievementInfo>> AchievementDict;
 
     private void OnEnable() {
         VoodooSauce.HideCrossPromo();
     }
 
     static SkinInfo () {
-        ADict = new Dictionary<SkinShop.SkinTypes, Dictionary<int, AInfo>>();
-        ADict.Add(SkinShop.SkinTypes.Ball, new Dictionary<int, AInfo> { 
-            { 1, new AInfo(4, Constants.CompletedLevelsInRow, true) },
-            { 2, new AInfo(20, Constants.TotalPlay, true) },
-            { 3, new AInfo(20, Constants.TotalExplodeBomb, true) },
-            { 4, new AInfo(300, Constants.TotalCombo, true) },
-            { 5, new AInfo(8, Constants.SequenceComboNumber, true) },
-            { 6, new AInfo(1, Constants.MaxSeveralPlayDays, false) },
-            { 7, new AInfo(20, Constants.TotalRevive, true) },
-            { 8, new AInfo(100, Constants.TotalLevelComplete, true) },
-            { 9, new AInfo(30000, Constants.TotalScore, true) },
-            { 10, new AInfo(2000, Constants.TotalShoot, true) },
-            { 11, new AInfo(150, Constants.TotalPlay, true) },
-            { 12, new AInfo(15, Constants.TotalTime, true) },
-            { 13, new AInfo(40000, Constants.TotalScore, true) },
-            { 14, new AInfo(3000, Constants.TotalCombo, true) },
+        AchievementDict = new Dictionary<SkinShop.SkinTypes, Dictionary<int, AchievementInfo>>();
+        AchievementDict.Add(SkinShop.SkinTypes.Ball, new Dictionary<int, AchievementInfo> { 
+            { 1, new AchievementInfo(4, Constants.CompletedLevelsInRow, true) },
+            { 2, new AchievementInfo(20, Constants.TotalPlay, true) },
+            { 3, new AchievementInfo(20, Constants.TotalExplodeBomb, true) },
+            { 4, new AchievementInfo(300, Constants.TotalCombo, true) },
+            { 5, new AchievementInfo(8, Constants.SequenceComboNumber, true) },
+            { 6, new AchievementInfo(1, Constants.MaxSeveralPlayDays, false) },
+            { 7, new AchievementInfo(20, Constants.TotalRevive, true) },
+            { 8, new AchievementInfo(100, Constants.TotalLevelComplete, true) },
+            { 9, new AchievementInfo(30000, Constants.TotalScore, true) },
+            { 10, new AchievementInfo(2000, Constants.TotalShoot, true) },
+            { 11, new AchievementInfo(150, Constants.TotalPlay, true) },
+            { 12, new AchievementInfo(15, Constants.TotalTime, true) },
+            { 13, new AchievementInfo(40000, Constants.TotalScore, true) },
+            { 14, new AchievementInfo(3000, Constants.TotalCombo, true) },
         });
         // Entries keyed by ScoreManager.PrefsBestScore reuse the same PlayerPrefs key name that
         // ScoreManager writes.
-        ADict.Add(SkinShop.SkinTypes.BG, new Dictionary<int, AInfo> { 
-            { 1, new AInfo(1000, ScoreManager.PrefsBestScore, true) },
-            { 2, new AInfo(5, Constants.TotalRevive, true) },
-            { 3, new AInfo(1, "VoodooSauce.Premium", false) },
-            { 4, new AInfo(20000, Constants.TotalScore, true) },
-            { 5, new AInfo(1000, Constants.TotalDestroyedBall, true) },
-            { 6, new AInfo(10, Constants.TotalTime, true) },
-            { 7, new AInfo(50, Constants.TotalExplodeBomb, true) },
-            { 8, new AInfo(30, Constants.TotalPlay, true) },
-            { 9, new AInfo(10, Constants.SequenceComboNumber, true) },
-            { 10, new AInfo(15, Constants.CompletedLevelsInRow, true) },
-            { 11, new AInfo(2000, Constants.TotalCombo, true) },
-            { 12, new AInfo(200, Constants.TotalPlay, true) },
-            { 13, new AInfo(30, Constants.TotalRevive, true) },
-            { 14, new AInfo(200, Constants.TotalExplodeBomb, true) },
+        AchievementDict.Add(SkinShop.SkinTypes.BG, new Dictionary<int, AchievementInfo> { 
+            { 1, new AchievementInfo(1000, ScoreManager.PrefsBestScore, true) },
+            { 2, new AchievementInfo(5, Constants.TotalRevive, true) },
+            { 3, new AchievementInfo(1, "VoodooSauce.Premium", false) },
+            { 4, new AchievementInfo(20000, Constants.TotalScore, true) },
+            { 5, new AchievementInfo(1000, Constants.TotalDestroyedBall, true) },
+            { 6, new AchievementInfo(10, Constants.TotalTime, true) },
+            { 7, new AchievementInfo(50, Constants.TotalExplodeBomb, true) },
+            { 8, new AchievementInfo(30, Constants.TotalPlay, true) },
+            { 9, new AchievementInfo(10, Constants.SequenceComboNumber, true) },
+            { 10, new AchievementInfo(15, Constants.CompletedLevelsInRow, true) },
+            { 11, new AchievementInfo(2000, Constants.TotalCombo, true) },
+            { 12, new AchievementInfo(200, Constants.TotalPlay, true) },
+            { 13, new AchievementInfo(30, Constants.TotalRevive, true) },
+            { 14, new AchievementInfo(200, Constants.TotalExplodeBomb, true) },
         });
-        ADict.Add(SkinShop.SkinTypes.Frame, new Dictionary<int, AInfo> { 
-            { 1, new AInfo(5, Constants.TotalTime, true) },
-            { 2, new AInfo(2000, ScoreManager.PrefsBestScore, true) },
-            { 3, new AInfo(10000, Constants.TotalScore, true) },
-            { 4, new AInfo(6, Constants.SequenceComboNumber, true) },
-            { 5, new AInfo(10, Constants.CompletedLevelsInRow, true) },
-            { 6, new AInfo(500, Constants.TotalShoot, true) },
-            { 7, new AInfo(5000, Constants.TotalDestroyedBall, true) },
-            { 8, new AInfo(10, Constants.TotalRevive, true) },
-            { 9, new AInfo(600, Constants.TotalCombo, true) },
-            { 10, new AInfo(50, Constants.TotalPlay, true) },
-            { 11, new AInfo(150, Constants.TotalExplodeBomb, true) },
-            { 12, new AInfo(50000, Constants.TotalScore, true) },
-            { 13, new AInfo(10000, Constants.TotalDestroyedBall, true) },
-            { 14, new AInfo(5000, Constants.TotalCombo, true) },
+        AchievementDict.Add(SkinShop.SkinTypes.Frame, new Dictionary<int, AchievementInfo> { 
+            { 1, new AchievementInfo(5, Constants.TotalTime, true) },
+            { 2, new AchievementInfo(2000, ScoreManager.PrefsBestScore, true) },
+            { 3, new AchievementInfo(10000, Constants.TotalScore, true) },
+            { 4, new AchievementInfo(6, Constants.SequenceComboNumber, true) },
+            { 5, new AchievementInfo(10, Constants.CompletedLevelsInRow, true) },
+            { 6, new AchievementInfo(500, Constants.TotalShoot, true) },
+            { 7, new AchievementInfo(5000, Constants.TotalDestroyedBall, true) },
+            { 8, new AchievementInfo(10, Constants.TotalRevive, true) },
+            { 9, new AchievementInfo(600, Constants.TotalCombo, true) },
+            { 10, new AchievementInfo(50, Constants.TotalPlay, true) },
+            { 11, new AchievementInfo(150, Constants.TotalExplodeBomb, true) },
+            { 12, new AchievementInfo(50000, Constants.TotalScore, true) },
+            { 13, new AchievementInfo(10000, Constants.TotalDestroyedBall, true) },
+            { 14, new AchievementInfo(5000, Constants.TotalCombo, true) },
         });
     }
 
@@ -105,9 +105,10 @@ public class SkinInfo : MonoBehaviour {
             infoTitleText.text = Localization.GetString("NewFrameUnlocked");
         }
 
-        var acvInstruction = ADict[skinType][skinIndex];
-        // AText is a format string whose {0} receives the target, e.g. 20 for twenty bombs.
-        infoText.text = string.Format(acvInstruction.AText, acvInstruction.ANumber);
+        var acvInstruction = AchievementDict[skinType][skinIndex];
+        // AchievementText is a format string whose {0} receives the target, e.g. 20 for twenty
+        // bombs.
+        infoText.text = string.Format(acvInstruction.AchievementText, acvInstruction.AchievementNumber);
         infoText.gameObject.SetActive(true);
         progress.SetActive(false);
         this.onCompleteCallback = callback;
@@ -123,9 +124,9 @@ public class SkinInfo : MonoBehaviour {
         parentLayout.y = skinLayout.y + parentLayout.x - skinLayout.x;
         skinImage.transform.parent.GetComponent<LayoutElement>().preferredHeight = parentLayout.y;
 
-        var acvInstruction = ADict[skinType][skinIndex];
+        var acvInstruction = AchievementDict[skinType][skinIndex];
         // Here the achievement goes in the uppercased title, and the separate info line is hidden.
-        infoTitleText.text = string.Format(acvInstruction.AText, acvInstruction.ANumber).ToUpper();
+        infoTitleText.text = string.Format(acvInstruction.AchievementText, acvInstruction.AchievementNumber).ToUpper();
         infoText.gameObject.SetActive(false);
         this.onCompleteCallback = null;
 
@@ -135,9 +136,9 @@ public class SkinInfo : MonoBehaviour {
             // The float cast avoids integer division, which would give 0 for 5/20. At 5 of 20 on a
             // 400-wide bar the indicator sits at 100. A count above the target puts it past the
             // bar's end.
-            position.x = acvInstruction.GetCurrentANumber() / (float)acvInstruction.ANumber * progressIndicator.sizeDelta.x;
+            position.x = acvInstruction.GetCurrentAchievementNumber() / (float)acvInstruction.AchievementNumber * progressIndicator.sizeDelta.x;
             progressIndicator.anchoredPosition = position;
-            progressText.text = string.Format("{0}/{1}", acvInstruction.GetCurrentANumber(), acvInstruction.ANumber);
+            progressText.text = string.Format("{0}/{1}", acvInstruction.GetCurrentAchievementNumber(), acvInstruction.AchievementNumber);
         }
         else {
             progress.SetActive(false);
@@ -161,8 +162,8 @@ public class SkinInfo : MonoBehaviour {
     }
 
     public bool IsAchievementCompleted(SkinShop.SkinTypes skinType, int skinIndex) {
-        // Throws for a type or index missing from ADict.
-        var acvInstruction = ADict[skinType][skinIndex];
-        return acvInstruction.IsACompleted();
+        // Throws for a type or index missing from AchievementDict.
+        var acvInstruction = AchievementDict[skinType][skinIndex];
+        return acvInstruction.IsAchievementCompleted();
     }
 }
