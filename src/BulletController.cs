@@ -66,14 +66,14 @@ public class BulletController : MonoBehaviour
                     if (distFront < distBack)
                     {
                         indexToInsert = otherIndex + 1;
-                        // The new ball is placed 125 track points ahead of the ball it hit, and
+                        // The new ball is placed one BallDistance ahead of the ball it hit, and
                         // the list slot is the one after it.
-                        GetComponent<BallController>().trackIndex = ballManager.balls[otherIndex].GetComponent<BallController>().trackIndex + 125;
+                        GetComponent<BallController>().trackIndex = ballManager.balls[otherIndex].GetComponent<BallController>().trackIndex + BallManager.BallDistance;
                     }
                     else
                     {
                         indexToInsert = otherIndex;
-                        GetComponent<BallController>().trackIndex = ballManager.balls[otherIndex].GetComponent<BallController>().trackIndex - 125;
+                        GetComponent<BallController>().trackIndex = ballManager.balls[otherIndex].GetComponent<BallController>().trackIndex - BallManager.BallDistance;
                     }
 
                     // Once in the chain the ball moves only along the track, so it needs no

@@ -271,7 +271,7 @@ public class BulletManager : MonoBehaviour
         {
             // Type 1 with 10 or fewer chain balls copies the colour of a random chain ball. This
             // keeps shots matchable as the chain runs out.
-            case (1):
+            case LevelType.LimitedBall:
                 {
                     if (ballManager.balls.Count > 10)
                     {

@@ -21,34 +21,34 @@ public class ChallengeInfo
     public int RoadNumber { get; set; }
 
     /// <summary>
-    /// ChallengeAmount fills the localized format string. Types outside 1 to 6 return fixed text
-    /// that is not localized.
+    /// ChallengeAmount fills the localized format string. Types outside LimitedBall to Combo return
+    /// fixed text that is not localized.
     /// </summary>
     public string ChallengeText
     {
         get
         {
-            if (ChLevelType == 1)
+            if (ChLevelType == LevelType.LimitedBall)
             {
                 return string.Format(Localization.GetString(Constants.TotalDestroyedBall), ChallengeAmount);
             }
-            else if (ChLevelType == 2)
+            else if (ChLevelType == LevelType.Score)
             {
                 return string.Format(Localization.GetString(Constants.TotalScore), ChallengeAmount);
             }
-            else if (ChLevelType == 3)
+            else if (ChLevelType == LevelType.DestroyBomb)
             {
                 return string.Format(Localization.GetString(Constants.TotalExplodeBomb), ChallengeAmount);
             }
-            else if (ChLevelType == 4)
+            else if (ChLevelType == LevelType.DestroyTime)
             {
                 return string.Format(Localization.GetString(Constants.TotalTime), ChallengeAmount);
             }
-            else if (ChLevelType == 5)
+            else if (ChLevelType == LevelType.ShootBullet)
             {
                 return string.Format(Localization.GetString(Constants.TotalShoot), ChallengeAmount);
             }
-            else if (ChLevelType == 6)
+            else if (ChLevelType == LevelType.Combo)
             {
                 return string.Format(Localization.GetString(Constants.TotalCombo), ChallengeAmount);
             }

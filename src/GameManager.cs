@@ -121,9 +121,9 @@ public class GameManager : MonoBehaviour
         else
         {
             ScoreMngr.StorePoints();
-            // A nonzero ChLevelType marks a challenge level, which ends through ChallengeFailed
-            // instead of the game over panel.
-            if (levelProgress.challengeInfo.ChLevelType != 0)
+            // A ChLevelType other than Endless marks a challenge level, which ends through
+            // ChallengeFailed instead of the game over panel.
+            if (levelProgress.challengeInfo.ChLevelType != LevelType.Endless)
             {
                 isReviveShowed = false;
                 levelProgress.challengeManager.ChallengeFailed(levelProgress.challengeInfo);
@@ -152,7 +152,7 @@ public class GameManager : MonoBehaviour
 
     public void PlayEndless()
     {
-        levelProgress.challengeInfo = new ChallengeInfo(1, 0, 0, 0);
+        levelProgress.challengeInfo = new ChallengeInfo(1, LevelType.Endless, 0, 0);
         Play();
     }
 

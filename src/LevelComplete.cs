@@ -31,7 +31,7 @@ public class LevelComplete : MonoBehaviour {
 		this.levelProgress = levelProgress;
 		this.challengeManager = challengeManager;
 
-		if(levelProgress.challengeInfo.ChLevelType == 0) {		
+		if(levelProgress.challengeInfo.ChLevelType == LevelType.Endless) {		
 			mBonusScore = bonusScore;
 
 			// Shows LevelPassed as is, while the game-over screen adds one.
@@ -55,7 +55,7 @@ public class LevelComplete : MonoBehaviour {
 	public void StartChangeMap() {
 		// Regular levels add the bonus and advance skin, road and camera. Challenges show an
 		// interstitial and then end the challenge.
-		if(levelProgress.challengeInfo.ChLevelType == 0) {
+		if(levelProgress.challengeInfo.ChLevelType == LevelType.Endless) {
 
 			GameManager.Instance.ScoreMngr.AddScore(mBonusScore);
 

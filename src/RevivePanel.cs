@@ -54,7 +54,7 @@ public class RevivePanel : MonoBehaviour
         }
 
         //NormalLevel
-        if (ballManager.levelProgress.challengeInfo.ChLevelType == 0)
+        if (ballManager.levelProgress.challengeInfo.ChLevelType == LevelType.Endless)
         {
             GameManager.Instance.PanelMngr.ShowGameOverPanel(false);
         }

@@ -59,7 +59,7 @@ public class RoadManager : MonoBehaviour
         // roadIndex is still -1 here, so any random index is accepted on the first draw.
         roadIndex = GetNextRoadIndex();
         // Each level's road sits 10 units further along z; for example, level 3 gives +20.
-        SpawnRoad(roadIndex, (levelProgress.currentLevelNumber - 1) * 10f);
+        SpawnRoad(roadIndex, (levelProgress.currentLevelNumber - 1) * CameraSizeControl.LevelDistance);
     }
 
     /// <summary>
@@ -153,7 +153,7 @@ public class RoadManager : MonoBehaviour
     public void LevelUp()
     {
         roadIndex = GetNextRoadIndex();
-        SpawnRoad(roadIndex, (levelProgress.currentLevelNumber - 1) * 10f);
+        SpawnRoad(roadIndex, (levelProgress.currentLevelNumber - 1) * CameraSizeControl.LevelDistance);
         Invoke("DestroyRoad", 0.5f);
 
     }

@@ -21,7 +21,7 @@ public class SkinManager : MonoBehaviour
 	void Start () 
 	{
 		// Each level's wall sits 10 units further in z, e.g. level 3 gives an offset of 20.
-		SpawnWall (SkinShop.CurrentSkinBgIndex(), (levelProgress.currentLevelNumber - 1) * 10); 
+		SpawnWall (SkinShop.CurrentSkinBgIndex(), (levelProgress.currentLevelNumber - 1) * CameraSizeControl.LevelDistance); 
 		SpawnFrame ();
    	}
 	void InitSkinBalls ()
@@ -61,7 +61,7 @@ public class SkinManager : MonoBehaviour
 	}
 	public void LevelUp ()
 	{
-		SpawnWall(SkinShop.CurrentSkinBgIndex(), (levelProgress.currentLevelNumber - 1) * 10); 
+		SpawnWall(SkinShop.CurrentSkinBgIndex(), (levelProgress.currentLevelNumber - 1) * CameraSizeControl.LevelDistance); 
 		ballManager.isMoveAble = false;
 		while (ballManager.balls.Count > 0) 
 		{
