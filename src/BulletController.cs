@@ -68,12 +68,12 @@ public class BulletController : MonoBehaviour
                         indexToInsert = otherIndex + 1;
                         // The new ball is placed one BallDistance ahead of the ball it hit, and
                         // the list slot is the one after it.
-                        GetComponent<BallController>().trackIndex = ballManager.balls[otherIndex].GetComponent<BallController>().trackIndex + BallManager.BallDistance;
+                        GetComponent<BallController>().trackIndex = ballManager.balls[otherIndex].trackIndex + BallManager.BallDistance;
                     }
                     else
                     {
                         indexToInsert = otherIndex;
-                        GetComponent<BallController>().trackIndex = ballManager.balls[otherIndex].GetComponent<BallController>().trackIndex - BallManager.BallDistance;
+                        GetComponent<BallController>().trackIndex = ballManager.balls[otherIndex].trackIndex - BallManager.BallDistance;
                     }
 
                     // Once in the chain the ball moves only along the track, so it needs no

@@ -52,7 +52,7 @@ public class BulletManager : MonoBehaviour
     public void Reset()
     {
         transform.position = roadManager.GetBulletPosition();
-        bulletPos = bulletSpawnPos = transform.position = new Vector3(transform.position.x, transform.position.y, transform.position.z);
+        bulletPos = bulletSpawnPos = transform.position;
         // The spawn point sits 1 unit below the cannon, so a new ball rises into place.
         bulletSpawnPos.y = bulletPos.y - 1f;
 

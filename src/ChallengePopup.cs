@@ -20,7 +20,7 @@ public class ChallengePopup : MonoBehaviour
     {
         this.challengeInfo = challengeInfo;
         titleText.text = Localization.GetString("Challenge") + " " + challengeInfo.ChallengeNumber;
-        infoText.text = challengeInfo.ChallengeText; ;
+        infoText.text = challengeInfo.ChallengeText;
         if (retry)
         {
             buttonText.text = Localization.GetString("Retry");

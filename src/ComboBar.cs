@@ -69,11 +69,11 @@ public class ComboBar : MonoBehaviour
                     // Index 0 is treated as the bomb; every other index as time.
                     if (randomPowerUp == 0)
                     {
-                        target.GetComponent<BallController>().isWithBomb = true;
+                        target.isWithBomb = true;
                     }
                     else
                     {
-                        target.GetComponent<BallController>().isWithTime = true;
+                        target.isWithTime = true;
                     }
 
                     ResetCount();
@@ -95,7 +95,7 @@ public class ComboBar : MonoBehaviour
             // The int upper bound is excluded, so the last ball is never chosen; with one ball,
             // Range(0, 0) gives 0. Balls already carrying a power-up, or past track index 9150,
             // are rejected.
-            BallController result = ballManager.balls[Random.Range(0, ballManager.balls.Count - 1)].GetComponent<BallController>();
+            BallController result = ballManager.balls[Random.Range(0, ballManager.balls.Count - 1)];
             if (result.isWithBomb || result.isWithTime || result.trackIndex > 9150)
             {
                 return null;

@@ -56,7 +56,7 @@ public class FeverMode : MonoBehaviour {
 		// severalBoomCounter is at least 1.
 		if(fever1 == null && severalBoomCounter > 0) {
 			
-			fever1 = Instantiate(fever1Pref, roadManager.GetBulletPosition(), fever1Pref.transform.rotation) as GameObject;
+			fever1 = Instantiate(fever1Pref, roadManager.GetBulletPosition(), fever1Pref.transform.rotation);
 			fever1.transform.SetParent(transform);
 		}
 		if(fever1 != null) {
@@ -75,7 +75,7 @@ public class FeverMode : MonoBehaviour {
 					skinManager.wall.GetComponent<SpriteRenderer>().color = new Color(1, 1, 0.5f, 1);
 
 
-					frameParticle = Instantiate(frameParticlePref, Camera.main.transform.position, frameParticlePref.transform.rotation) as GameObject;
+					frameParticle = Instantiate(frameParticlePref, Camera.main.transform.position, frameParticlePref.transform.rotation);
 				}
 				ClearProgress();
 				transform.GetChild(0).gameObject.SetActive(false);

@@ -20,10 +20,10 @@ public class GateController : MonoBehaviour {
 	IEnumerator Check() {
 		while(true) {
 			if(ballManager.balls.Count > 0) {
-				if(ballManager.balls[0].GetComponent<BallController>().trackIndex <= OpenIndex) {
+				if(ballManager.balls[0].trackIndex <= OpenIndex) {
 					// k goes from 0 to 1 over trackIndex 0 to 800. At 400 the gate child is half
 					// height.
-					float k = ballManager.balls[0].GetComponent<BallController>().trackIndex / OpenIndex;
+					float k = ballManager.balls[0].trackIndex / OpenIndex;
 
 					transform.GetChild(0).localScale = new Vector3(1, 1 - k, 1);
 				} else {
@@ -31,7 +31,7 @@ public class GateController : MonoBehaviour {
 				}
 
 				// Only switches between 0 and -1. Other speeds are left untouched.
-				if(ballManager.balls[0].GetComponent<BallController>().trackIndex <= 2000) {
+				if(ballManager.balls[0].trackIndex <= 2000) {
 					if(ballManager.tmpMoveSpeed == 0) {
 						ballManager.tmpMoveSpeed = -1;
 					}

@@ -142,32 +142,32 @@ public class LevelProgress : MonoBehaviour {
                 // RefreshLevelNumberText, so the challenge number is what shows.
                 levelNumberText.text = Localization.GetString("Challenge") + " " + challengeInfo.ChallengeNumber;
                 // Bar position is capped at maxWidth, e.g. 150 of 300 gives 195.
-                width = Mathf.Min(maxWidth, maxWidth * ((float)ballSpawnCount / (float)challengeInfo.ChallengeAmount));
+                width = Mathf.Min(maxWidth, maxWidth * ((float)ballSpawnCount / challengeInfo.ChallengeAmount));
                 break;
             case LevelType.Score:
                 levelNumberText.text = Localization.GetString("Challenge") + " " + challengeInfo.ChallengeNumber;
-                width = Mathf.Min(maxWidth, maxWidth * ((float)GameManager.Instance.ScoreMngr.Score / (float)challengeInfo.ChallengeAmount));
+                width = Mathf.Min(maxWidth, maxWidth * ((float)GameManager.Instance.ScoreMngr.Score / challengeInfo.ChallengeAmount));
                 break;
             case LevelType.DestroyBomb:
                 levelNumberText.text = Localization.GetString("Challenge") + " " + challengeInfo.ChallengeNumber;
-                width = Mathf.Min(maxWidth, maxWidth * ((float)ballManager.dataCounter.explodeBombCount / (float)challengeInfo.ChallengeAmount));
+                width = Mathf.Min(maxWidth, maxWidth * ((float)ballManager.dataCounter.explodeBombCount / challengeInfo.ChallengeAmount));
                 break;
             case LevelType.DestroyTime:
                 levelNumberText.text = Localization.GetString("Challenge") + " " + challengeInfo.ChallengeNumber;
-                width = Mathf.Min(maxWidth, maxWidth * ((float)ballManager.dataCounter.explodeTimeCount / (float)challengeInfo.ChallengeAmount));
+                width = Mathf.Min(maxWidth, maxWidth * ((float)ballManager.dataCounter.explodeTimeCount / challengeInfo.ChallengeAmount));
                 break;
             case LevelType.ShootBullet:
                 levelNumberText.text = Localization.GetString("Challenge") + " " + challengeInfo.ChallengeNumber;
-                width = Mathf.Min(maxWidth, maxWidth * ((float)ballManager.dataCounter.shootCount / (float)challengeInfo.ChallengeAmount));
+                width = Mathf.Min(maxWidth, maxWidth * ((float)ballManager.dataCounter.shootCount / challengeInfo.ChallengeAmount));
                 break;
             case LevelType.Combo:
                 levelNumberText.text = Localization.GetString("Challenge") + " " + challengeInfo.ChallengeNumber;
-                width = Mathf.Min(maxWidth, maxWidth * ((float)ballManager.dataCounter.comboCount / (float)challengeInfo.ChallengeAmount));
+                width = Mathf.Min(maxWidth, maxWidth * ((float)ballManager.dataCounter.comboCount / challengeInfo.ChallengeAmount));
                 break;
             case LevelType.Endless:
                 // Endless leaves the text alone, so it keeps the "Level N" set by
                 // RefreshLevelNumberText.
-                width = Mathf.Min(maxWidth, maxWidth * ((float)GameManager.Instance.ScoreMngr.LevelScore / (float)challengeInfo.ChallengeAmount));
+                width = Mathf.Min(maxWidth, maxWidth * ((float)GameManager.Instance.ScoreMngr.LevelScore / challengeInfo.ChallengeAmount));
                 break;
         }
 

@@ -918,9 +918,7 @@ public class RoadManager : MonoBehaviour
     {
         SoundManager.Instance.PlayRollingClip();
 
-        int i = ((tracks.Count - 1) / 80) * 80;
-
-        i = tracks.Count -1;
+        int i = tracks.Count - 1;
         GameObject trackTipParticle = Instantiate(trackParticlePref, new Vector3(tracks[i].x, -0.2f, tracks[i].z), trackParticlePref.transform.rotation);
         trackTipParticle.transform.SetParent(transform);
 

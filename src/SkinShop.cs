@@ -111,8 +111,7 @@ public class SkinShop : MonoBehaviour {
                     ++newSkinCount;
                 }
             } else if (skinInfo.IsAchievementCompleted(sb.skinType, sb.SkinIndex)) {
-                int value = sb.skinType == SkinTypes.Ball || GetBallSkinUnlocked() ? 1 : 0;
-                SetBallSkinUnlocked(value);
+                SetBallSkinUnlocked(sb.skinType == SkinTypes.Ball || GetBallSkinUnlocked() ? 1 : 0);
                 SetBgSkinUnlocked(sb.skinType == SkinTypes.BG || GetBgSkinUnlocked() ? 1 : 0);
                 SetFrameSkinUnlocked(sb.skinType == SkinTypes.Frame || GetFrameSkinUnlocked() ? 1 : 0);
                 sb.UnlockSkin();

@@ -62,43 +62,35 @@ public class SoundManager : MonoBehaviour {
 
 	public void PlayComboClip (float pitch) {
 		// The same index picks the clip, so it must lie within comboClips.
-		AudioClip clip = comboClips [comboIndex];
-		PlaySingle (clip, 1f, pitch);
+		PlaySingle (comboClips [comboIndex], 1f, pitch);
 	}
 
 	public void PlayShootClip () {
-		AudioClip clip = shootClip;
-		PlaySingle (clip, 1f, 1);
+		PlaySingle (shootClip, 1f, 1);
 	}
 
 	public void PlayDieClip () {
-		AudioClip clip = dieClip;
-		PlaySingle (clip, 1, 1);
+		PlaySingle (dieClip, 1, 1);
 	}
 
 	public void PlayBetweenClip () {
-		AudioClip clip = betweenClip;
-		PlaySingle (clip, 0.8f, 0.8f);
+		PlaySingle (betweenClip, 0.8f, 0.8f);
 	}
 
 	public void PlayExplodeClip() {
-		AudioClip clip = explodeClip;
-		PlaySingle (clip, 1, 1);
+		PlaySingle (explodeClip, 1, 1);
 	}
 
 	public void PlayCompleteClip() {
-		AudioClip clip = levelCompleteClip;
-		PlaySingle (clip, 1, 1);
+		PlaySingle (levelCompleteClip, 1, 1);
 	}
 
 	public void PlayRollingClip () {
-		AudioClip clip = rollingClip;
-		PlaySingle (clip, 1, 1);
+		PlaySingle (rollingClip, 1, 1);
 	}
 
 	public void PlayAchievementClip () {
-		AudioClip clip = achievementClip;
-		PlaySingle (clip, 1, 1);
+		PlaySingle (achievementClip, 1, 1);
 	}
 
 	void PlaySingle (AudioClip clip, float volume, float pitch) {
@@ -108,8 +100,7 @@ public class SoundManager : MonoBehaviour {
 	}
 
 	public void PlayBGSound () {
-		var clip = bgClip;
-		musicSource.clip = clip;
+		musicSource.clip = bgClip;
 		musicSource.Play();
 	}
 }
