@@ -693,14 +693,12 @@ public class BallManager : MonoBehaviour
     /// </summary>
     private Vector3 GetScreenPosition(Vector3 comboTextPosition, Canvas canvas, Camera cam)
     {
-        Vector3 comboScreenPosition;
         float cw = canvas.GetComponent<RectTransform>().sizeDelta.x;
         float ch = canvas.GetComponent<RectTransform>().sizeDelta.y;
         float wx = Camera.main.WorldToScreenPoint(comboTextPosition).x / Screen.width;
         float wy = Camera.main.WorldToScreenPoint(comboTextPosition).y / Screen.height;
 
-        comboScreenPosition = new Vector3(cw * wx - (cw / 2), wy * ch - (ch / 2));
-        return comboScreenPosition;
+        return new Vector3(cw * wx - (cw / 2), wy * ch - (ch / 2));
     }
 
     /// <summary>
