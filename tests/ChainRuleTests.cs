@@ -111,7 +111,7 @@ public class ChainRuleTests : GameTest
     {
         Play();
         Assert.Equal(3, Balls.moveSpeed);
-        foreach (var (before, speed, type) in new[] { (197, 4, 0), (997, 5, 0), (1997, 5, LevelType.DestroyTime) })
+        foreach (var (before, speed, type) in new[] { (197, 4, LevelType.Endless), (997, 5, LevelType.Endless), (1997, 5, LevelType.DestroyTime) })
         {
             Balls.levelProgress.challengeInfo.ChLevelType = type;
             Scores.Score = before;
