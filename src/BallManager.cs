@@ -675,8 +675,8 @@ public class BallManager : MonoBehaviour
 
         GameObject comboText = Instantiate(comboScore);
         comboText.transform.SetParent(canvas.transform);
-        comboText.transform.localScale = new Vector3(1, 1, 1);
-        comboText.transform.GetChild(0).GetComponent<Text>().text = Localization.GetString("Combo") + "\n+" + comboRate;
+        comboText.transform.localScale = Vector3.one;
+        comboText.transform.GetChild(0).GetComponent<Text>().text = Localization.GetString(Localization.Combo) + "\n+" + comboRate;
         comboText.transform.GetChild(0).GetComponent<Outline>().effectColor = comboColor;
         comboText.GetComponent<RectTransform>().anchoredPosition3D = GetScreenPosition(comboTextPosition, canvas, Camera.main);
 

@@ -90,7 +90,7 @@ public class BulletManager : MonoBehaviour
 
                 GameObject rainBowProj = Instantiate(rainBow);
                 rainBowProj.transform.SetParent(trajectory.GetChild(0).GetChild(0));
-                rainBowProj.transform.localPosition = new Vector3(0, 0, 0);
+                rainBowProj.transform.localPosition = Vector3.zero;
                 rainBowProj.transform.localScale = new Vector3(0.175f, 0.175f, 0.175f);
                 Destroy(rainBowProj.GetComponent<Animator>());
 

@@ -19,15 +19,15 @@ public class ChallengePopup : MonoBehaviour
     public void Show(ChallengeInfo challengeInfo, bool retry = false)
     {
         this.challengeInfo = challengeInfo;
-        titleText.text = Localization.GetString("Challenge") + " " + challengeInfo.ChallengeNumber;
+        titleText.text = Localization.GetString(Localization.Challenge) + " " + challengeInfo.ChallengeNumber;
         infoText.text = challengeInfo.ChallengeText;
         if (retry)
         {
-            buttonText.text = Localization.GetString("Retry");
+            buttonText.text = Localization.GetString(Localization.Retry);
         }
         else
         {
-            buttonText.text = Localization.GetString("Start");
+            buttonText.text = Localization.GetString(Localization.Start);
         }
 
         gameObject.SetActive(true);

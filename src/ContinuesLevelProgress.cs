@@ -117,7 +117,7 @@ public class ContinuesLevelProgress : MonoBehaviour {
 		// the bar at the left edge.
 		levelNumber = levelNumber + score / (int)max;
 
-		levelNumberText.text = Localization.GetString("Level") + " " + levelNumber;
+		levelNumberText.text = Localization.GetString(Localization.Level) + " " + levelNumber;
 		// The bar runs from -220 to 220.
 		progressBarIndicator.anchoredPosition = new Vector2(score % max / max * maxWidth - 220, progressBarIndicator.anchoredPosition.y);
 		

@@ -138,8 +138,8 @@ public class FeverMode : MonoBehaviour {
 			bulletManager.ReSpawn();
 		}
 
-		skinManager.frame.GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 1);
-		skinManager.wall.GetComponent<SpriteRenderer>().color = new Color(1, 1, 1, 1);
+		skinManager.frame.GetComponent<SpriteRenderer>().color = Color.white;
+		skinManager.wall.GetComponent<SpriteRenderer>().color = Color.white;
 		ClearProgress();
 		transform.GetChild(0).gameObject.SetActive(true);
 		transform.GetChild(1).gameObject.SetActive(false);

@@ -17,14 +17,14 @@ public class GameOverManager : MonoBehaviour {
 		scoreText.text = "" + GameManager.Instance.ScoreMngr.Score;
 
 		if(GameManager.Instance.ScoreMngr.IsNewBest) {
-			bestScoreText.text = Localization.GetString("NewBest");
+			bestScoreText.text = Localization.GetString(Localization.NewBest);
 			bestScoreText.color = new Color32(253, 200, 68, 255);
 		} else {
-			bestScoreText.text =  Localization.GetString("Best") + " " + GameManager.Instance.ScoreMngr.GetBestScore();
+			bestScoreText.text =  Localization.GetString(Localization.Best) + " " + GameManager.Instance.ScoreMngr.GetBestScore();
 		}
 
 		// One more than LevelPassed, the level being played.
-		levelNumberText.text = Localization.GetString("Level") + " " + (levelProgress.ballManager.dataCounter.LevelPassed + 1);
+		levelNumberText.text = Localization.GetString(Localization.Level) + " " + (levelProgress.ballManager.dataCounter.LevelPassed + 1);
 
 		// Invoked by name after 1 s.
 		Invoke("ShowRestartButton", 1f);

@@ -15,7 +15,7 @@ public class HomePanel : MonoBehaviour
 
         // With no best score yet, the label is hidden instead of showing zero.
         if (GameManager.Instance.ScoreMngr.GetBestScore() > 0)
-        bestScoreText.text = Localization.GetString("Best") + " " + GameManager.Instance.ScoreMngr.GetBestScore();
+        bestScoreText.text = Localization.GetString(Localization.Best) + " " + GameManager.Instance.ScoreMngr.GetBestScore();
         else
             bestScoreText.gameObject.SetActive(false);
     }

@@ -21,7 +21,7 @@ public class LevelComplete : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		completeText.text = Localization.GetString("Completed");
+		completeText.text = Localization.GetString(Localization.Completed);
 	}
 	
 	/// <summary>
@@ -35,17 +35,17 @@ public class LevelComplete : MonoBehaviour {
 			mBonusScore = bonusScore;
 
 			// Shows LevelPassed as is, while the game-over screen adds one.
-			levelText.text = Localization.GetString("Level") + " " + levelProgress.ballManager.dataCounter.LevelPassed;
+			levelText.text = Localization.GetString(Localization.Level) + " " + levelProgress.ballManager.dataCounter.LevelPassed;
 			if(bonusScore > 0) {
 				this.bonusScore.text = "+" + bonusScore;
-				bonusScoreText.text = Localization.GetString("BonusScore");
+				bonusScoreText.text = Localization.GetString(Localization.BonusScore);
 			} else {
 				// The label hides for zero or less, but mBonusScore is still stored and added
 				// later.
 				this.bonusScore.gameObject.SetActive(false);
 			}
 		} else {
-			levelText.text = Localization.GetString("Challenge") + " " + levelProgress.challengeInfo.ChallengeNumber;
+			levelText.text = Localization.GetString(Localization.Challenge) + " " + levelProgress.challengeInfo.ChallengeNumber;
 			this.bonusScore.gameObject.SetActive(false);
 		}
 

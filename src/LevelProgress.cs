@@ -51,7 +51,7 @@ public class LevelProgress : MonoBehaviour {
 
     void RefreshLevelNumberText()
     {
-        levelNumberText.text = Localization.GetString("Level") + " " + (ballManager.dataCounter.LevelPassed + 1);
+        levelNumberText.text = Localization.GetString(Localization.Level) + " " + (ballManager.dataCounter.LevelPassed + 1);
     }
 
     public void CompleteCurrentLevel()
@@ -140,28 +140,28 @@ public class LevelProgress : MonoBehaviour {
             case LevelType.LimitedBall:
                 // Challenge types overwrite the level label, and Start runs this after
                 // RefreshLevelNumberText, so the challenge number is what shows.
-                levelNumberText.text = Localization.GetString("Challenge") + " " + challengeInfo.ChallengeNumber;
+                levelNumberText.text = Localization.GetString(Localization.Challenge) + " " + challengeInfo.ChallengeNumber;
                 // Bar position is capped at maxWidth, e.g. 150 of 300 gives 195.
                 width = Mathf.Min(maxWidth, maxWidth * ((float)ballSpawnCount / challengeInfo.ChallengeAmount));
                 break;
             case LevelType.Score:
-                levelNumberText.text = Localization.GetString("Challenge") + " " + challengeInfo.ChallengeNumber;
+                levelNumberText.text = Localization.GetString(Localization.Challenge) + " " + challengeInfo.ChallengeNumber;
                 width = Mathf.Min(maxWidth, maxWidth * ((float)GameManager.Instance.ScoreMngr.Score / challengeInfo.ChallengeAmount));
                 break;
             case LevelType.DestroyBomb:
-                levelNumberText.text = Localization.GetString("Challenge") + " " + challengeInfo.ChallengeNumber;
+                levelNumberText.text = Localization.GetString(Localization.Challenge) + " " + challengeInfo.ChallengeNumber;
                 width = Mathf.Min(maxWidth, maxWidth * ((float)ballManager.dataCounter.explodeBombCount / challengeInfo.ChallengeAmount));
                 break;
             case LevelType.DestroyTime:
-                levelNumberText.text = Localization.GetString("Challenge") + " " + challengeInfo.ChallengeNumber;
+                levelNumberText.text = Localization.GetString(Localization.Challenge) + " " + challengeInfo.ChallengeNumber;
                 width = Mathf.Min(maxWidth, maxWidth * ((float)ballManager.dataCounter.explodeTimeCount / challengeInfo.ChallengeAmount));
                 break;
             case LevelType.ShootBullet:
-                levelNumberText.text = Localization.GetString("Challenge") + " " + challengeInfo.ChallengeNumber;
+                levelNumberText.text = Localization.GetString(Localization.Challenge) + " " + challengeInfo.ChallengeNumber;
                 width = Mathf.Min(maxWidth, maxWidth * ((float)ballManager.dataCounter.shootCount / challengeInfo.ChallengeAmount));
                 break;
             case LevelType.Combo:
-                levelNumberText.text = Localization.GetString("Challenge") + " " + challengeInfo.ChallengeNumber;
+                levelNumberText.text = Localization.GetString(Localization.Challenge) + " " + challengeInfo.ChallengeNumber;
                 width = Mathf.Min(maxWidth, maxWidth * ((float)ballManager.dataCounter.comboCount / challengeInfo.ChallengeAmount));
                 break;
             case LevelType.Endless:

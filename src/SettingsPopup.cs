@@ -10,7 +10,7 @@ public class SettingsPopup : MonoBehaviour {
     private void OnEnable() {
         VoodooSauce.HideCrossPromo();
         // With no saved value, "Sound" reads as 1, so sound starts on.
-        if (PlayerPrefs.GetInt("Sound", 1) == 1) {
+        if (PlayerPrefs.GetInt(SoundManager.PrefsSound, 1) == 1) {
             soundButton.sprite = soundOnSprite;
         }
         else {
@@ -31,17 +31,17 @@ public class SettingsPopup : MonoBehaviour {
     }
 
     public void OnClickSoundsButton() {
-        if (PlayerPrefs.GetInt("Sound", 1) == 1) {
+        if (PlayerPrefs.GetInt(SoundManager.PrefsSound, 1) == 1) {
             // Muting the global listener silences all audio. The saved 0 or 1 is read the same way
             // on reopening.
             AudioListener.volume = 0;
             soundButton.sprite = soundOffSprite;
-            PlayerPrefs.SetInt("Sound", 0);
+            PlayerPrefs.SetInt(SoundManager.PrefsSound, 0);
         }
         else {
             AudioListener.volume = 1;
             soundButton.sprite = soundOnSprite;
-            PlayerPrefs.SetInt("Sound", 1);
+            PlayerPrefs.SetInt(SoundManager.PrefsSound, 1);
         }
     }
 

@@ -51,7 +51,7 @@ public class SkinInfo : MonoBehaviour {
         AchievementDict.Add(SkinShop.SkinTypes.BG, new Dictionary<int, AchievementInfo> { 
             { 1, new AchievementInfo(1000, ScoreManager.PrefsBestScore, true) },
             { 2, new AchievementInfo(5, Constants.TotalRevive, true) },
-            { 3, new AchievementInfo(1, "VoodooSauce.Premium", false) },
+            { 3, new AchievementInfo(1, AdsManager.PrefsPremium, false) },
             { 4, new AchievementInfo(20000, Constants.TotalScore, true) },
             { 5, new AchievementInfo(1000, Constants.TotalDestroyedBall, true) },
             { 6, new AchievementInfo(10, Constants.TotalTime, true) },
@@ -96,13 +96,13 @@ public class SkinInfo : MonoBehaviour {
 
         // A skin type other than these three keeps the previous title text.
         if (SkinShop.SkinTypes.Ball == skinType) {
-            infoTitleText.text = Localization.GetString("NewBallUnlocked");
+            infoTitleText.text = Localization.GetString(Localization.NewBallUnlocked);
         } 
         else if (SkinShop.SkinTypes.BG == skinType) {
-            infoTitleText.text = Localization.GetString("NewWallUnlocked");
+            infoTitleText.text = Localization.GetString(Localization.NewWallUnlocked);
         }
         else if (SkinShop.SkinTypes.Frame == skinType) {
-            infoTitleText.text = Localization.GetString("NewFrameUnlocked");
+            infoTitleText.text = Localization.GetString(Localization.NewFrameUnlocked);
         }
 
         var acvInstruction = AchievementDict[skinType][skinIndex];
