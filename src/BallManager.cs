@@ -369,7 +369,7 @@ public class BallManager : MonoBehaviour
             indexAddFirst++;
         }
 
-        int lastCount = sameBalls.Count - 1;
+        int firstPartCount = sameBalls.Count - 1;
         indexAddFirst = 1;
 
         while (beginIndex - indexAddFirst > -1)
@@ -390,22 +390,22 @@ public class BallManager : MonoBehaviour
             indexAddFirst++;
         }
 
-        int secondCount = sameBalls.Count - lastCount - 1;
+        int secondPartCount = sameBalls.Count - firstPartCount - 1;
         // If an id-100 start joined two sides of different colour, only the longer side is kept;
         // on a tie the front side stays. Example: 2 red behind and 3 green ahead leaves the start
         // plus the 3 green.
         if (sameBalls[0].id == 100 && sameBalls.Count > 2 && sameBalls[1].id != sameBalls[sameBalls.Count - 1].id)
         {
-            if (lastCount > secondCount)
+            if (firstPartCount > secondPartCount)
             {
-                for (int i = 0; i < secondCount; i++)
+                for (int i = 0; i < secondPartCount; i++)
                 {
                     sameBalls.RemoveAt(sameBalls.Count - 1);
                 }
             }
             else
             {
-                for (int i = 0; i < lastCount; i++)
+                for (int i = 0; i < firstPartCount; i++)
                 {
                     sameBalls.RemoveAt(1);
                 }
@@ -480,17 +480,17 @@ public class BallManager : MonoBehaviour
 
             // The combo ripple covers 2 balls per earlier explosion on each side, clamped to the
             // list. The third explosion lights up to 4 balls past each end.
-            int lastSameBallIndexReversed = Mathf.Min(lastSameBallIndex + 2 * (boomCounter - 1), balls.Count - 1);
-            int firstSameBallIndexReversed = Mathf.Max(firstSameBallIndex - 2 * (boomCounter - 1), 0);
+            int lastRippleIndex = Mathf.Min(lastSameBallIndex + 2 * (boomCounter - 1), balls.Count - 1);
+            int firstRippleIndex = Mathf.Max(firstSameBallIndex - 2 * (boomCounter - 1), 0);
 
             lastSameBallIndex++;
             firstSameBallIndex--;
-            for (int i = lastSameBallIndex; i <= lastSameBallIndexReversed; i++)
+            for (int i = lastSameBallIndex; i <= lastRippleIndex; i++)
             {
                 backBalls.Add(balls[i]);
             }
 
-            for (int i = firstSameBallIndex; i >= firstSameBallIndexReversed; i--)
+            for (int i = firstSameBallIndex; i >= firstRippleIndex; i--)
             {
                 forwardBalls.Add(balls[i]);
             }

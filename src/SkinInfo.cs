@@ -105,10 +105,10 @@ public class SkinInfo : MonoBehaviour {
             infoTitleText.text = Localization.GetString(Localization.NewFrameUnlocked);
         }
 
-        var acvInstruction = AchievementDict[skinType][skinIndex];
+        var achievementInfo = AchievementDict[skinType][skinIndex];
         // AchievementText is a format string whose {0} receives the target, e.g. 20 for twenty
         // bombs.
-        infoText.text = string.Format(acvInstruction.AchievementText, acvInstruction.AchievementNumber);
+        infoText.text = string.Format(achievementInfo.AchievementText, achievementInfo.AchievementNumber);
         infoText.gameObject.SetActive(true);
         progress.SetActive(false);
         this.onCompleteCallback = callback;
@@ -124,21 +124,21 @@ public class SkinInfo : MonoBehaviour {
         parentLayout.y = skinLayout.y + parentLayout.x - skinLayout.x;
         skinImage.transform.parent.GetComponent<LayoutElement>().preferredHeight = parentLayout.y;
 
-        var acvInstruction = AchievementDict[skinType][skinIndex];
+        var achievementInfo = AchievementDict[skinType][skinIndex];
         // Here the achievement goes in the uppercased title, and the separate info line is hidden.
-        infoTitleText.text = string.Format(acvInstruction.AchievementText, acvInstruction.AchievementNumber).ToUpper();
+        infoTitleText.text = string.Format(achievementInfo.AchievementText, achievementInfo.AchievementNumber).ToUpper();
         infoText.gameObject.SetActive(false);
         this.onCompleteCallback = null;
 
-        if (acvInstruction.HasProgress) {
+        if (achievementInfo.HasProgress) {
             progress.SetActive(true);
             var position = progressIndicator.anchoredPosition;
             // The float cast avoids integer division, which would give 0 for 5/20. At 5 of 20 on a
             // 400-wide bar the indicator sits at 100. A count above the target puts it past the
             // bar's end.
-            position.x = acvInstruction.GetCurrentAchievementNumber() / (float)acvInstruction.AchievementNumber * progressIndicator.sizeDelta.x;
+            position.x = achievementInfo.GetCurrentAchievementNumber() / (float)achievementInfo.AchievementNumber * progressIndicator.sizeDelta.x;
             progressIndicator.anchoredPosition = position;
-            progressText.text = string.Format("{0}/{1}", acvInstruction.GetCurrentAchievementNumber(), acvInstruction.AchievementNumber);
+            progressText.text = string.Format("{0}/{1}", achievementInfo.GetCurrentAchievementNumber(), achievementInfo.AchievementNumber);
         }
         else {
             progress.SetActive(false);
@@ -163,7 +163,7 @@ public class SkinInfo : MonoBehaviour {
 
     public bool IsAchievementCompleted(SkinShop.SkinTypes skinType, int skinIndex) {
         // Throws for a type or index missing from AchievementDict.
-        var acvInstruction = AchievementDict[skinType][skinIndex];
-        return acvInstruction.IsAchievementCompleted();
+        var achievementInfo = AchievementDict[skinType][skinIndex];
+        return achievementInfo.IsAchievementCompleted();
     }
 }
